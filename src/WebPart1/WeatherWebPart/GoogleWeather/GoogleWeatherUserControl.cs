@@ -105,7 +105,7 @@ namespace WeatherWebPart.GoogleWeather
         {
             Label l = new Label();
             l.ForeColor = System.Drawing.Color.Red;
-            l.Font.Size = FontUnit.Pixel(7);
+            l.Font.Size = new FontUnit(Unit.Pixel(7));
             l.Text = "Unregistered version";
             this.Controls.Add(l);
         }
@@ -175,7 +175,7 @@ namespace WeatherWebPart.GoogleWeather
                     WeatherXMLParser parser = new WeatherXMLParser(doc.Xml);
                     l = new Label();
                     l.Text = HttpUtility.HtmlEncode(parser.GetLocation());
-                    l.Font.Size = FontUnit.Pixel(9);
+                    l.Font.Size = new FontUnit(Unit.Pixel(9));
                     tdl.Controls.Add(l);
                     tr.Controls.Add(tdl);
                     tdl = new HtmlTableCell();
