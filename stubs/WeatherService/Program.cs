@@ -17,8 +17,9 @@ namespace WeatherService
             Dictionary<string, string[]> places = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
             foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "weather.txt")))
             {
+                string[] data = line.Split(';');
                 if (!line.StartsWith("#"))
-                    places[line.Split(';')[0]] = line.Split(';');
+                    places[data[0]] = data;
             }
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://*:8089/");
