@@ -24,8 +24,14 @@ public class WeatherXMLParserTests
     }
 
     [Fact]
-    public void NodeGivenTwice_ThrowsWeatherException()
+    public void NodeGivenTwiceOrMissingOrWithoutData_ThrowsWeatherException()
     {
         Assert.Throws<WeatherException>(() => new WeatherXMLParser(Reply("7", "<humidity data=''/>")));
+        XmlDocument doc = Reply("7", "");
+        XmlNode icon = doc.SelectSingleNode("//icon");
+        icon.Attributes.RemoveAll();
+        Assert.Throws<WeatherException>(() => new WeatherXMLParser(doc));
+        icon.ParentNode.RemoveChild(icon);
+        Assert.Throws<WeatherException>(() => new WeatherXMLParser(doc));
     }
 }

@@ -120,7 +120,7 @@ namespace WeatherWebPart.GoogleWeather
             set { mUseProxyFile = value; }
         }
        
-        static XmlDocument mProxyFile;
+        XmlDocument mProxyFile;
         private void ReadProxySettings()
         {
             if (mProxyFile==null)

@@ -38,7 +38,7 @@ namespace WeatherWebPart.GoogleWeather
         void ParseSingleNode(out string value,string parent_node,string node)
         {
             XmlNodeList nodes = mDoc.SelectNodes(parent_node+node);
-            if (nodes.Count > 1)
+            if (nodes.Count != 1 || nodes[0].Attributes["data"] == null)
             {
                 throw new WeatherException("Wrong XML "+node+" data");
             }
